@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// onBecameInvisible is never dispatched here, and both Unity callbacks are empty.
+/// Dispatches onBecameInvisible with its transform when the tile leaves the view.
 /// </summary>
 public class TileGeneratorChild : MonoBehaviour {
 
@@ -15,6 +15,6 @@ public class TileGeneratorChild : MonoBehaviour {
 	
 
 	void OnBecameInvisible () {
-
+		onBecameInvisible.Dispatch(transform);
 	}
 }

@@ -37,6 +37,7 @@ public class TouchController : MonoBehaviour
     private bool _press = false;
     private bool _pressDispatched = false;
     private static float _lastInputTime = 0f;
+    private static float _inputGap = 0f;
 
     public MyEventDispatcher OnSwipe = new MyEventDispatcher();
     public MyEventDispatcher OnPress = new MyEventDispatcher();
@@ -82,11 +83,11 @@ public class TouchController : MonoBehaviour
             if (Input.GetMouseButtonUp(0))
             {
                 _press = false;
-                // This becomes the time between two inputs, not a timestamp, and GetTouchType
-                // compares it against minTimeDoubleTap.
-                _lastInputTime = Time.timeSinceLevelLoad - _lastInputTime;
+                // The time since the last input, which GetTouchType compares against
+                // minTimeDoubleTap; _lastInputTime stays a timestamp.
+                _inputGap = Time.timeSinceLevelLoad - _lastInputTime;
+                _lastInputTime = Time.timeSinceLevelLoad;
                 _v2 = Input.mousePosition;
-                _prevDirection = _direction;
                 _direction = _v2 - startPos;
                 _directionChosen = true;
                 OnPress.Dispatch(false);
@@ -110,8 +111,10 @@ public class TouchController : MonoBehaviour
             // The speed is passed to GetTouchType, so minClickDist is a speed threshold. For
             // example, a 20 px drag in a 0.02 s frame gives 1000, which counts as a swipe.
             OnSwipe.Dispatch(_direction, GetTouchType(_direction), false);
-            // Both vectors are cleared so the next release starts from zero. The swipe is
+            // GetTouchType has read the previous gesture; this one becomes the previous before
+            // both vectors are cleared, so the next release starts from zero. The swipe is
             // dispatched once only.
+            _prevDirection = _direction;
             _direction = startPos = Vector2.zero;
             _directionChosen = false;
         }
@@ -136,8 +139,8 @@ public class TouchController : MonoBehaviour
     /// </summary>
     public void SimulateInput(eTouchType touchType)
     {
-        _prevDirection = _direction;
-        _lastInputTime = Time.timeSinceLevelLoad - _lastInputTime;
+        _inputGap = Time.timeSinceLevelLoad - _lastInputTime;
+        _lastInputTime = Time.timeSinceLevelLoad;
 
         switch (touchType)
         {
@@ -166,6 +169,7 @@ public class TouchController : MonoBehaviour
         }
 
         OnSwipe.Dispatch(_direction, GetTouchType(_direction), true);
+        _prevDirection = _direction;
     }
 
     /// <summary>
@@ -203,7 +207,7 @@ public class TouchController : MonoBehaviour
         eTouchType t;
         if (Mathf.Abs(vec.magnitude) <= minClickMagnitude)
         {
-            if (doubleClickEnabled && _lastInputTime <= minTimeDoubleTap && Mathf.Abs(_prevDirection.magnitude) <= minClickMagnitude)
+            if (doubleClickEnabled && _inputGap <= minTimeDoubleTap && Mathf.Abs(_prevDirection.magnitude) <= minClickMagnitude)
             {
                 t = eTouchType.USER_DOUBLE_CLICK;
             }

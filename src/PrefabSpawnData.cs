@@ -1,0 +1,5 @@
+[System.Serializable]
+public class PrefabSpawnData
+{
+	public string prefabName;
+}

@@ -1,0 +1,8 @@
+public class UIPauseScreen : UIScreen
+{
+	public void ResumeGame()
+	{
+		GameManager.Instance.SetPause(false);
+		GameManager.Instance.uiController.Unpause();
+	}
+}
