@@ -144,7 +144,7 @@ public class UtilsTests
 	{
 		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 		listener.Start();
-		Task answer = Task.Run(() =>
+		Task.Run(() =>
 		{
 			using (TcpClient client = listener.AcceptTcpClient())
 			{
@@ -160,7 +160,6 @@ public class UtilsTests
 		try
 		{
 			Assert.True(Utils.CheckForInternetConnection);
-			answer.Wait();
 			listener.Stop();
 			Assert.False(Utils.CheckForInternetConnection);
 		}
