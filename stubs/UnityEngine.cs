@@ -179,7 +179,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = Screen.height / 2f;
 
 		public static Camera main { get { return FindObjectsOfType<Camera>().FirstOrDefault(camera => camera.enabled && camera.gameObject.tag == "MainCamera"); } }
@@ -267,7 +266,6 @@ namespace UnityEngine
 			this = length > 1E-05f ? new Vector2(x / length, y / length) : zero;
 		}
 
-		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
 		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
@@ -342,7 +340,7 @@ namespace UnityEngine
 	}
 
 	public enum TextureFormat { RGB24 }
-	public enum FilterMode { Point, Bilinear }
+	public enum FilterMode { Bilinear }
 
 	public class RenderTexture : Object { }
 
