@@ -138,10 +138,10 @@ public static class Level0
 		return background;
 	}
 
-	/// <summary>A pool of inactive template objects, count copies of each made at start.</summary>
+	/// <summary>Fills the pool that the owner's generator requires: inactive templates, count copies of each made at start.</summary>
 	public static ObjectPool Pool(GameObject owner, string[] prefabNames, int count)
 	{
-		ObjectPool pool = owner.GetComponent<ObjectPool>() ?? owner.AddComponent<ObjectPool>();
+		ObjectPool pool = owner.GetComponent<ObjectPool>();
 		pool.objectPrefabs = new GameObject[prefabNames.Length];
 		pool.amountToBuffer = new int[prefabNames.Length];
 		for (int i = 0; i < prefabNames.Length; i++)
