@@ -103,7 +103,8 @@ using UnityEngine;
 
 			switch(appType){
 				case eApplicationType.INSTAGRAM: methodToUse = genericSendImageID; typeToUse = 0; break;
-				case eApplicationType.EMAIL: methodToUse = shareByteArrayToEmailID; break;
+				// The email method takes a sender, a subject and a body besides the byte array.
+				case eApplicationType.EMAIL: return SendEmail(byteArray, "your@email.com", "", message);
 				case eApplicationType.CLIPBOARD: methodToUse = copyImageToClipboardID; break;
 
 				case eApplicationType.FACEBOOK: methodToUse = genericSendImageID; typeToUse = 1; break;

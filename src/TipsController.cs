@@ -26,7 +26,7 @@ public class TipsController : MonoBehaviour, ILoadable {
 	
 	private bool _showMinionTips;
 	
-	private TipsController _instance;
+	private static TipsController _instance;
 	
 	public bool ShowTips { get; set; }
 	

@@ -44,6 +44,7 @@ public class ShareTests
 		Assert.False(File.Exists("print.png"));
 		Assert.Equal("twitter: sent 4 bytes as twitter.png, message \"hi\"", AndroidShare.ShareToSocial(Image, "hi", eApplicationType.TWITTER));
 		Assert.StartsWith("email: sent 4 bytes as email.png, from \"your@email.com\"", AndroidShare.SendEmail(Image, "your@email.com", "s", "b"));
+		Assert.Equal("email: sent 4 bytes as email.png, from \"your@email.com\", subject \"\", body \"hi\"", AndroidShare.ShareToSocial(Image, "hi", eApplicationType.EMAIL));
 		Assert.StartsWith("error: unknown method", AndroidShare.ShareToSocial(Image, "hi", (eApplicationType)99));
 	}
 
