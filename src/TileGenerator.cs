@@ -9,7 +9,7 @@ public class TileGenerator : MonoBehaviour {
 	public float invisibleMargin = 500;
 	protected List<Transform> _childList = new List<Transform>();
 	protected bool _enabling = false;
-	private float _tfloat;
+	private float _minVisibleY;
 
 	protected virtual void Awake()
 	{
@@ -20,11 +20,11 @@ public class TileGenerator : MonoBehaviour {
 	}
 
 	void Update () {
-		_tfloat = CameraController.GetMinVisibleY;
+		_minVisibleY = CameraController.GetMinVisibleY;
 		// Walks backward because the callback may remove or re-add the child it is given.
 		for (int i = _childList.Count - 1; i >= 0; i--)
 		{
-			if (_childList[i].localPosition.y < _tfloat - invisibleMargin)
+			if (_childList[i].localPosition.y < _minVisibleY - invisibleMargin)
 			{
 				OnChildBecameInvisible(_childList[i]); 
 			}
