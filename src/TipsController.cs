@@ -175,9 +175,8 @@ public class TipsController : MonoBehaviour, ILoadable {
 		
 		if(_currentTip != eTipType.INVALID)
 		{
-			// args[1] is taken as the gesture type given as an int; only a gesture matching the
-			// current tip closes it.
-			eTouchType type = (eTouchType)((int)args[1]);
+			// args[1] is the gesture type; only a gesture matching the current tip closes it.
+			eTouchType type = (eTouchType)args[1];
 			if(type == ((GameTip)_tipsHash[_currentTip]).data.touchType)
 			{
 				HideTip(((GameTip)_tipsHash[_currentTip]).data.type);

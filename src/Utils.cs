@@ -239,9 +239,8 @@ public class Utils {
         // The int Range excludes its max, so every entry can be drawn. Each named constant is an
         // entry, so aliased values weigh more. T must be an enum.
         Array A         = Enum.GetValues(typeof(T));
-        T V             = (T)A.GetValue(UnityEngine.Random.Range(0, A.Length));
 
-        return V;
+        return (T)A.GetValue(UnityEngine.Random.Range(0, A.Length));
     }
 
     /// <summary>
