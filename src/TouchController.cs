@@ -144,11 +144,8 @@ public class TouchController : MonoBehaviour
 
         switch (touchType)
         {
-            default:
-                if (touchType == default(eTouchType))
-                {
-                    _direction = Vector2.zero;
-                }
+            case eTouchType.USER_CLICK:
+                _direction = Vector2.zero;
                 break;
 
             case eTouchType.USER_SWIPE_UP:
